@@ -85,6 +85,11 @@ namespace CryptoServices
                 return "Missing Encryption Key.";
             }
 
+            if (string.IsNullOrEmpty(iv))
+            {
+                return "Missing Initialization Vector.";
+            }
+
             return Decrypt(StringToByteArray(EncryptedString));
         }
 
@@ -108,6 +113,8 @@ namespace CryptoServices
             encryptedStream.Read(encryptedBytes, 0, encryptedBytes.Length);
             cs.Close();
             encryptedStream.Close();
+            encryptionTransformMethod.Dispose();
+            rijndaelcipher.Dispose();
 
             return encryptedBytes;
         }
@@ -131,7 +138,10 @@ namespace CryptoServices
             Byte[] decryptedBytes = new Byte[decryptedStream.Length];
 
             decryptedStream.Read(decryptedBytes, 0, decryptedBytes.Length);
+            cs.Close();
             decryptedStream.Close();
+            decryptionTransformMethod.Dispose();
+            rijndaelcipher.Dispose();
 
             return UTFEncoder.GetString(decryptedBytes);
         }

@@ -24,12 +24,14 @@ namespace CryptoServices
             HashAlgorithm sha = new SHA1Managed();
             if (salt == null || salt.Length == 0)
             {
+                sha.Dispose();
                 return "Missing Salt";
             }
 
-            byte[] plainTextBytes = System.Text.Encoding.ASCII.GetBytes(plainTextString);
+            byte[] plainTextBytes = System.Text.Encoding.UTF8.GetBytes(plainTextString);
             byte[] saltedPlainTextBytes = AppendByteArray(salt, plainTextBytes);
             string hashText = System.Convert.ToBase64String(sha.ComputeHash(saltedPlainTextBytes));
+            sha.Dispose();
             sha = null;
             return hashText;
         }
@@ -44,6 +46,7 @@ namespace CryptoServices
             RNGCryptoServiceProvider keyRng = new RNGCryptoServiceProvider();
             byte[] saltBytes = new byte[saltLengthInBytes];
             keyRng.GetBytes(saltBytes);
+            keyRng.Dispose();
             return saltBytes;
         }
         private static byte[] AppendByteArray(byte[] arrayBytes1, byte[] arrayBytes2)

@@ -12,6 +12,8 @@ namespace CryptoServices.Tests
 
             // Computed outside the project: Base64 of SHA-1 over the salt, then "password".
             Assert.Equal("rQeuBIDbfynVEMs6q7iwBsk+e2A=", sha.GenerateSHA1Hash("password"));
+            // Non-ASCII text is hashed as UTF-8, so "pässword" is not hashed as "p?ssword".
+            Assert.Equal("kLXBXiAsX+5/OiCQE0eVGpvVwzY=", sha.GenerateSHA1Hash("pässword"));
         }
 
         [Fact]
