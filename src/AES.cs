@@ -62,8 +62,7 @@ namespace CryptoServices
 
             if (_key == null)
             {
-                retval = "Missing Encryption Key.";
-                return retval;
+                return "Missing Encryption Key.";
             }
 
             if (!string.IsNullOrEmpty(iv))
@@ -153,14 +152,12 @@ namespace CryptoServices
             if (str.Length == 0)
                 throw new Exception("Invalid string value in StrToByteArray");
 
-            byte val;
             byte[] byteArr = new byte[str.Length / 3];
             int i = 0;
             int j = 0;
             do
             {
-                val = byte.Parse(str.Substring(i, 3));
-                byteArr[j++] = val;
+                byteArr[j++] = byte.Parse(str.Substring(i, 3));
                 i += 3;
             }
             while (i < str.Length);
