@@ -32,7 +32,6 @@ namespace CryptoServices
             byte[] saltedPlainTextBytes = AppendByteArray(salt, plainTextBytes);
             string hashText = System.Convert.ToBase64String(sha.ComputeHash(saltedPlainTextBytes));
             sha.Dispose();
-            sha = null;
             return hashText;
         }
 
